@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class Obstacle : MonoBehaviour {
-	public enum obstacleType{stone, tree, water};
+	public enum obstacleType{stone, tree, water, fence};
 	public obstacleType myType;
 	public ObstaclesController obstaclesCntr;
 	public GameObject explosion;
