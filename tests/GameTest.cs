@@ -37,6 +37,8 @@ public abstract class GameTest
         Engine.Out = output;
         Scenes.Register();
         PlayerPrefs.DeleteAll();
+        // The same board each time.
+        UnityEngine.Random.seed = 1;
     }
 
     // Starts the level scene at a level, with the saved progress given, as the menu would load it.

@@ -1,0 +1,106 @@
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+public class RailTests : GameTest
+{
+    RailCreator Creator { get { return Get<RailCreator>("RailCreator"); } }
+
+    // Level 1 past its tutorial: takes a piece of the type from the slot and holds it over the board point.
+    RailPartController Take(int slot, RailCreator.railType type, float x, float z)
+    {
+        Get<RailCreateButton>("RailSlot" + slot).type = type;
+        Run("press RailSlot" + slot, Pointer(x, z), "wait 0.1");
+        return Creator.currentRailCntr;
+    }
+
+    static string Pointer(float x, float z)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "pointer {0} {1}", x, z);
+    }
+
+    public RailTests()
+    {
+        StartLevel(1, 1);
+        Run("wait 0.1");
+    }
+
+    [Fact]
+    public void ASlotHandsItsPieceOverThenRefillsAfterItsTime()
+    {
+        UISprite slot = Get<UISprite>("RailSlot1");
+        UISprite cover = slot.transform.GetChild(0).GetComponent<UISprite>();
+        Run("press RailSlot1");
+        RailPartController piece = Creator.currentRailCntr;
+        Assert.NotNull(piece);
+        Assert.Equal("white", slot.spriteName);
+        Assert.Equal(new Color(229 / 255f, 202 / 255f, 133 / 255f, 1), slot.color);
+        Run("up", "wait 1.5");
+        // Over the bottom strip the piece stays hidden and in hand.
+        Assert.False(piece.gameObject.activeSelf);
+        Assert.Same(piece, Creator.currentRailCntr);
+        Assert.InRange(cover.fillAmount, 0.45f, 0.55f);
+        Run("wait 1.6");
+        Assert.NotEqual("white", slot.spriteName);
+        Assert.Equal(Color.white, slot.color);
+    }
+
+    [Fact]
+    public void APieceFollowsTheFingerAndIsPlacedWhereItJoinsARailEnd()
+    {
+        RailPartController piece = Take(1, RailCreator.railType.railStraight1x2, -2.5f, -2.5f);
+        Assert.True(piece.gameObject.activeSelf);
+        Assert.Equal(new Vector3(-2, 0, -2), piece.transform.position);
+        Assert.Equal(new Color(0, 1, 0, 50 / 255f), piece.infoSprites[0].color);
+        Run("up");
+        Assert.Null(Creator.currentRailCntr);
+        Assert.True(piece.isDropped);
+        Assert.Contains(piece, RailwayController.allRails);
+        Assert.Equal("Railway", piece.transform.parent.name);
+        Assert.True(piece.audio.isPlaying);
+    }
+
+    [Fact]
+    public void ADropOnAnObstacleOrOffTheBoardKeepsThePieceAndOneNearAnEndSnaps()
+    {
+        Obstacle tree = ObstaclesController.obstacles.Find(o => o.myType != Obstacle.obstacleType.water && o.transform.position.z > 2);
+        Vector3 cell = tree.transform.position;
+        RailPartController piece = Take(1, RailCreator.railType.railStraight1x2, cell.x + (cell.x < 0 ? -0.5f : 0.5f), cell.z + 0.5f);
+        Assert.Equal(cell, piece.transform.position);
+        Assert.Equal(new Color(1, 0, 0, 120 / 255f), piece.infoSprites[0].color);
+        Run("up");
+        Assert.Same(piece, Creator.currentRailCntr);
+
+        Run(Pointer(-12.5f, 0.5f), "wait 0.1", "up");
+        Assert.Same(piece, Creator.currentRailCntr);
+
+        Run(Pointer(-2.5f, -1.5f), "wait 0.1", "up");
+        Assert.Null(Creator.currentRailCntr);
+        Assert.Equal(new Vector3(-2, 0, -2), piece.transform.position);
+    }
+
+    [Fact]
+    public void ADroppedPieceCanBeDraggedElsewhere()
+    {
+        RailPartController piece = Take(1, RailCreator.railType.railStraight1x2, -2.5f, -2.5f);
+        Run("up", Pointer(-2.2f, -2.2f), "down", Pointer(-1.5f, 4.5f), "wait 0.1", "up");
+        Assert.Equal(new Vector3(-1, 0, 4), piece.transform.position);
+        Assert.True(piece.isDropped);
+        Assert.Contains(piece, RailwayController.allRails);
+    }
+
+    [Fact]
+    public void AnArrowOfADroppedComboPicksTheRouteTheTrainTakes()
+    {
+        RailPartController piece = Take(1, RailCreator.railType.railComboRightLeft2x3, -2.5f, -2.5f);
+        Run("up");
+        RailComboController combo = piece.GetComponent<RailComboController>();
+        Assert.True(combo.arrowAlternative.gameObject.activeSelf && combo.arrowAlternative.enabled);
+        Vector3 arrow = combo.arrowAlternative.transform.position;
+        Run(Pointer(arrow.x - 0.5f, arrow.z), "down", "up");
+        Assert.Equal(Color.grey, combo.arrow.color);
+        Assert.Equal(Color.green, combo.arrowAlternative.color);
+        Run("wait 20");
+        Assert.Equal(-3, Get<TrainController>("Train").transform.position.x, 1);
+    }
+}
