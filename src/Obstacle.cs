@@ -32,6 +32,7 @@ public class Obstacle : MonoBehaviour {
 		{
 			obstaclesCntr.gameObject.audio.Play();
 			obstaclesCntr.dynamiteBtn.DecNumOfDynamites();
+			obstaclesCntr.CreateExplosion(pst);
 			// The effect spawns at the obstacle's first child, so every obstacle prefab needs at
 			// least one child.
 			GameObject timerExplosion = Instantiate(explosion, transform.GetChild(0).position, Quaternion.identity) as GameObject;

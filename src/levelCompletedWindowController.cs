@@ -210,8 +210,8 @@ public class LevelCompletedWindowController : MonoBehaviour
 
     public void OnClickNext()
     {
-        // Id 19 returns to the main menu instead of loading another level.
-        if (LevelGenerator.levelId == 19)
+        // After the last level (id 19) the id is 20, which returns to the main menu instead of loading another level.
+        if (LevelGenerator.levelId == 20)
         {
 			Application.LoadLevel ("MainMenu");
             return;
