@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -55,6 +56,18 @@ public abstract class GameTest
         int start = output.ToString().Length;
         foreach (string line in lines) Commands.Run(line);
         return output.ToString().Substring(start);
+    }
+
+    protected static string Pointer(float x, float z)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "pointer {0} {1}", x, z);
+    }
+
+    // Takes a piece of the type from the slot and drops it with the finger over the board point.
+    protected void Lay(int slot, RailCreator.railType type, float x, float z)
+    {
+        Get<RailCreateButton>("RailSlot" + slot).type = type;
+        Run("press RailSlot" + slot, Pointer(x, z), "wait 0.1", "up");
     }
 
     protected static T Get<T>(string name) where T : Component

@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -12,11 +11,6 @@ public class RailTests : GameTest
         Get<RailCreateButton>("RailSlot" + slot).type = type;
         Run("press RailSlot" + slot, Pointer(x, z), "wait 0.1");
         return Creator.currentRailCntr;
-    }
-
-    static string Pointer(float x, float z)
-    {
-        return string.Format(CultureInfo.InvariantCulture, "pointer {0} {1}", x, z);
     }
 
     public RailTests()

@@ -11,6 +11,7 @@ public class StartTests : GameTest
         Engine.LoadScene("MainMenu");
         string printed = Run("click btn0", "wait 1", "map", "show Distance");
 
+        Assert.Contains("Level id: 0", printed);
         Dictionary<int, string> rows = new Dictionary<int, string>();
         foreach (Match m in Regex.Matches(printed, @"^ *(-?\d+) ([~TA#o.]{20})$", RegexOptions.Multiline)) rows[int.Parse(m.Groups[1].Value)] = m.Groups[2].Value;
         Assert.Equal(21, rows.Count);
