@@ -89,4 +89,20 @@ public class FireTests : GameTest
         Assert.Equal(11, FireAndDynamiteButton.numOfFires);
         Assert.True(GameObject.Find("FireButton"));
     }
+
+    [Fact]
+    public void EachBlastReusesOneExplosion()
+    {
+        StartLevel(10, 10);
+        Run("wait 0.1");
+        Obstacle first = First(Obstacle.obstacleType.stone);
+        Use("DynamiteButton", first.transform.position);
+        GameObject explosion = Get<ParticleSystem>("Explosion(Clone)").gameObject;
+        Run("wait 10");
+        Obstacle second = First(Obstacle.obstacleType.stone);
+        Use("DynamiteButton", second.transform.position);
+        Assert.False(second.gameObject.activeSelf);
+        Assert.Same(explosion, Engine.Objects.Single(go => go.name == "Explosion(Clone)"));
+        Assert.Equal(second.transform.position.z, explosion.transform.position.z, 1);
+    }
 }
