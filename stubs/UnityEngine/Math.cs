@@ -199,8 +199,6 @@ namespace UnityEngine
 
         public Bounds(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
 
-        public Vector3 center { get { return (min + max) / 2; } }
-
         public bool Intersects(Bounds o)
         {
             return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
