@@ -2,7 +2,6 @@
 // layers, the immediate-mode GUI, attributes and coroutine instructions.
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 namespace UnityEngine
 {
