@@ -163,6 +163,7 @@ public class RailPartController : MonoBehaviour
 				checkpointId = 0;
 				break;
 			case 1:
+				checkpointId = railPartCheckpoints.Length-1;
 				if(!usePrimary)
 				{
 					float dist = Vector3.Distance(trainPst, railPartRoots[3].position);
@@ -171,10 +172,6 @@ public class RailPartController : MonoBehaviour
 						checkpointId = railPartCheckpointsAlternative.Length-1;
 						minRootId = 3;
 					}
-				}
-				else
-				{
-					checkpointId = railPartCheckpoints.Length-1;
 				}
 				break;
 			case 2:
@@ -189,11 +186,8 @@ public class RailPartController : MonoBehaviour
 				checkpointId = 0;
 				break;
 			case 3:
-				if(!usePrimary)
-				{
-					checkpointId = railPartCheckpointsAlternative.Length-1;
-				}
-				else
+				checkpointId = railPartCheckpointsAlternative.Length-1;
+				if(usePrimary)
 				{
 					float dist = Vector3.Distance(trainPst, railPartRoots[1].position);
 					if(dist < RailwayController.minDistToCheckpoint)

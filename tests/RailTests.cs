@@ -97,4 +97,15 @@ public class RailTests : GameTest
         Run("wait 20");
         Assert.Equal(-3, Get<TrainController>("Train").transform.position.x, 1);
     }
+
+    [Fact]
+    public void ATrainEnteringAComboByItsBranchGoesOnAlongTheBranch()
+    {
+        // Inverted, the curve's far end joins the start rail's end at (-2, -2.5), the straight's at (-4, -2.5).
+        Lay(1, RailCreator.railType.railComboRightLeft3x3_Inverted, -4.5f, 0.5f);
+        Lay(2, RailCreator.railType.railStraight1x5, -4.5f, 1.5f);
+        Run("press SpeedUp", "wait 8");
+        Vector3 train = Get<TrainController>("Train").transform.position;
+        Assert.True(train.z > 1 && train.x < -3.5f, train.ToString());
+    }
 }
