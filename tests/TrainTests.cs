@@ -65,6 +65,18 @@ public class TrainTests : GameTest
         Assert.True(GameObject.Find("btn0"));
     }
 
+    [Fact]
+    public void AnObstacleRightBehindTheStartRailDoesNotStopTheTrain()
+    {
+        // This board has a stone on the cell (-2, -8), just behind the start rail.
+        UnityEngine.Random.seed = 7;
+        StartLevel(1, 1);
+        Run("wait 2");
+        Assert.Contains(ObstaclesController.obstacles, o => o && o.transform.position == new Vector3(-2, 0, -8));
+        Assert.False(Train.explosion.activeSelf);
+        Assert.True(Train.transform.position.z > -6.6f);
+    }
+
     // Level 0 with its finish brought to z = 4, with straights laid to it.
     void RunToTheFinish(int level, int progress)
     {
