@@ -12,6 +12,8 @@ public static class Commands
     {
         string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#")) return;
+        // A NAME is the rest of the line, so it may hold spaces.
+        string name = line.Trim().Substring(words[0].Length).Trim();
         try
         {
             switch (words[0])
@@ -23,8 +25,8 @@ public static class Commands
                     Engine.Down();
                     break;
                 case "press":
-                    if (!Touch(words[1])) return;
-                    pressed = GameObject.Find(words[1]);
+                    if (!Touch(name)) return;
+                    pressed = GameObject.Find(name);
                     Engine.Send(pressed, "OnPress", true);
                     break;
                 case "up":
@@ -33,8 +35,8 @@ public static class Commands
                     Engine.Up();
                     break;
                 case "click":
-                    if (!Touch(words[1])) return;
-                    GameObject widget = GameObject.Find(words[1]);
+                    if (!Touch(name)) return;
+                    GameObject widget = GameObject.Find(name);
                     Engine.Send(widget, "OnPress", true);
                     Engine.Send(widget, "OnPress", false);
                     Engine.Send(widget, "OnClick", null);
@@ -43,7 +45,7 @@ public static class Commands
                     Engine.Wait(Number(words[1]));
                     return;
                 case "show":
-                    Show(words[1]);
+                    Show(name);
                     return;
                 case "map":
                     Map();
@@ -106,10 +108,12 @@ public static class Commands
         UISprite sprite = go.GetComponent<UISprite>();
         UITexture texture = go.GetComponent<UITexture>();
         UIButton button = go.GetComponent<UIButton>();
+        SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
         if (label != null) Engine.Out.WriteLine(name + "label \"" + label.text.Replace("\n", "\\n") + "\" colour " + label.color);
         if (sprite != null) Engine.Out.WriteLine(name + "sprite " + sprite.spriteName + " colour " + sprite.color + " fill " + sprite.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         if (texture != null) Engine.Out.WriteLine(name + "texture " + (texture.mainTexture != null ? texture.mainTexture.width + "x" + texture.mainTexture.height : "none") + (texture.enabled ? "" : " (disabled)"));
         if (button != null) Engine.Out.WriteLine(name + "button" + (button.enabled ? "" : " (disabled)"));
+        if (renderer != null) Engine.Out.WriteLine(name + "sprite renderer" + (renderer.sprite != null ? " " + renderer.sprite.name : "") + " colour " + renderer.color + (renderer.enabled ? " drawn" : " not drawn"));
         for (int i = 0; i < go.transform.childCount; i++) ShowWidgets(go.transform.GetChild(i).gameObject, rootShown);
     }
 

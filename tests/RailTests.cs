@@ -62,6 +62,7 @@ public class RailTests : GameTest
         RailPartController piece = Take(1, RailCreator.railType.railStraight1x2, cell.x + (cell.x < 0 ? -0.5f : 0.5f), cell.z + 0.5f);
         Assert.Equal(cell, piece.transform.position);
         Assert.Equal(new Color(1, 0, 0, 120 / 255f), piece.infoSprites[0].color);
+        Assert.Contains("Info: sprite renderer colour RGBA(1.000, 0.000, 0.000, 0.471) drawn", Run("show railStraight1x2(Clone)"));
         Run("up");
         Assert.Same(piece, Creator.currentRailCntr);
 

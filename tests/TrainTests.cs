@@ -26,6 +26,7 @@ public class TrainTests : GameTest
         Vector3 camera = Camera.main.transform.position;
         Assert.Equal(25, camera.x, 1);
         Assert.Equal(Train.transform.position.z, camera.z, 3);
+        Assert.Contains("Main Camera: active at " + camera, Run("show Main Camera"));
     }
 
     [Fact]
