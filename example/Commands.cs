@@ -25,9 +25,11 @@ public static class Commands
                     Engine.Down();
                     break;
                 case "press":
-                    if (!Touch(name)) return;
-                    pressed = GameObject.Find(name);
-                    Engine.Send(pressed, "OnPress", true);
+                    if (!Touch(name, widget =>
+                    {
+                        pressed = widget;
+                        Engine.SendMessage(widget, "OnPress", true);
+                    })) return;
                     break;
                 case "up":
                     if (pressed) Engine.Send(pressed, "OnPress", false);
@@ -35,11 +37,12 @@ public static class Commands
                     Engine.Up();
                     break;
                 case "click":
-                    if (!Touch(name)) return;
-                    GameObject widget = GameObject.Find(name);
-                    Engine.Send(widget, "OnPress", true);
-                    Engine.Send(widget, "OnPress", false);
-                    Engine.Send(widget, "OnClick", null);
+                    if (!Touch(name, widget =>
+                    {
+                        Engine.SendMessage(widget, "OnPress", true);
+                        Engine.SendMessage(widget, "OnPress", false);
+                        Engine.SendMessage(widget, "OnClick", null);
+                    })) return;
                     break;
                 case "wait":
                     Engine.Wait(Number(words[1]));
@@ -64,8 +67,9 @@ public static class Commands
 
     static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
-    // As NGUI does, only an active widget with an enabled collider takes a touch; the finger goes onto its screen point.
-    static bool Touch(string name)
+    // As NGUI does, only an active widget with an enabled collider takes a touch, judged in the frame that hands it on;
+    // the finger goes onto its screen point.
+    static bool Touch(string name, Action<GameObject> handOn)
     {
         GameObject widget = GameObject.Find(name);
         if (!widget)
@@ -73,12 +77,12 @@ public static class Commands
             Engine.Out.WriteLine(name + " is not shown");
             return false;
         }
-        if (widget.collider == null || !widget.collider.enabled)
-        {
-            Engine.Out.WriteLine(name + " cannot be touched");
-            return false;
-        }
         Engine.PointAtScreen(widget.transform.position - Scenes.UiRoot + new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        Engine.Send(() =>
+        {
+            if (widget.collider == null || !widget.collider.enabled) Engine.Out.WriteLine(name + " cannot be touched");
+            else handOn(widget);
+        });
         return true;
     }
 

@@ -8,11 +8,12 @@ public class MenuTests : GameTest
     {
         PlayerPrefs.SetInt("levelId", 3);
         Engine.LoadScene("MainMenu");
-        Run("click btn0", "wait 0.1");
+        Run("click btn0");
         Assert.True(GameObject.Find("Levels"));
+        // At once: the touch is judged in the frame that starts the level buttons.
+        Assert.Equal("lvl4 cannot be touched\n", Run("click lvl4"));
         Assert.Equal(new Color(251 / 255f, 225 / 255f, 20 / 255f, 1), Get<MenuButtonController>("lvl3").transform.GetChild(0).GetComponent<UILabel>().color);
         Assert.Equal(Color.white, Get<MenuButtonController>("lvl4").transform.GetChild(0).GetComponent<UILabel>().color);
-        Assert.Equal("lvl4 cannot be touched\n", Run("click lvl4"));
 
         AudioSource sound = Get<AudioSource>("lvl2");
         string printed = Run("click lvl2");

@@ -87,15 +87,26 @@ public class RailTests : GameTest
     [Fact]
     public void AnArrowOfADroppedComboPicksTheRouteTheTrainTakes()
     {
-        RailPartController piece = Take(1, RailCreator.railType.railComboRightLeft2x3, -2.5f, -2.5f);
+        // Level 5, whose finish lies far enough for a piece some 19 units ahead of the train, which the camera follows.
+        StartLevel(5, 5);
+        Run("wait 0.1");
+        RailPartController piece = Take(1, RailCreator.railType.railComboRightLeft2x3, -2.5f, 9.5f);
         Run("up");
         RailComboController combo = piece.GetComponent<RailComboController>();
         Assert.True(combo.arrowAlternative.gameObject.activeSelf && combo.arrowAlternative.enabled);
+        // The board point that the camera sees under the arrow, as the README gives it.
         Vector3 arrow = combo.arrowAlternative.transform.position;
-        Run(Pointer(arrow.x - 0.5f, arrow.z), "down", "up");
+        Vector3 tap = arrow + (arrow - Camera.main.transform.position) / 47;
+        Run(Pointer(tap.x, tap.z), "down", "up");
         Assert.Equal(Color.grey, combo.arrow.color);
         Assert.Equal(Color.green, combo.arrowAlternative.color);
-        Run("wait 20");
+        Assert.Null(Creator.currentRailCntr);
+        Assert.Equal(new Vector3(-2, 0, 9), piece.transform.position);
+        Lay(2, RailCreator.railType.railStraight1x5, -2.5f, -2.5f);
+        Run("wait 3");
+        Lay(1, RailCreator.railType.railStraight1x3, -2.5f, 3.5f);
+        Lay(2, RailCreator.railType.railStraight1x3, -2.5f, 6.5f);
+        Run("press SpeedUp", "wait 14");
         Assert.Equal(-3, Get<TrainController>("Train").transform.position.x, 1);
     }
 
