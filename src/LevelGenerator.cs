@@ -622,7 +622,7 @@ public class LevelGenerator : MonoBehaviour {
         int amount = Random.Range (minAmount, maxAmount);
         cloudPositions.Add (p);
         while (amount > 1) {
-            if (cloudPositions.Count == 0) {
+            if (cloudPositions.Count == savedCount) {
                 print ("there are no slots to generate cloud");
                 break;
             }

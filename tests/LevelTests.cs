@@ -73,4 +73,20 @@ public class LevelTests : GameTest
         Assert.Equal("", Get<FireAndDynamiteButton>("FireButton").amount.text);
         Assert.Equal("5x", Get<FireAndDynamiteButton>("DynamiteButton").amount.text);
     }
+
+    [Fact]
+    public void ALakeThatEndsWalledInLeavesTheLaterLakesAndObstaclesToBeMade()
+    {
+        // Seed 152 with five lakes of the default sizes: a later lake's tiles all end walled in by earlier water.
+        UnityEngine.Random.seed = 152;
+        StartLevel(1, 1);
+        LevelGenerator.LevelInfo info = Get<LevelGenerator>("Level").levels[1];
+        info.numOfLakes = 5;
+        info.minLakeSize = 5;
+        info.maxLakeSize = 40;
+        string printed = Run("wait 0.1");
+        Assert.Contains("there are no slots to generate cloud", printed);
+        Assert.DoesNotContain("Exception", printed);
+        Assert.Contains(ObstaclesController.obstacles, o => o.myType == Obstacle.obstacleType.stone);
+    }
 }
