@@ -10,7 +10,7 @@ public class CameraMovement : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        startPst = transform.position;        
+        startPst = transform.position - train.position;        
 	}
 	
 	// Update is called once per frame
