@@ -116,9 +116,7 @@ public class RailCreator : MonoBehaviour
 				
 				bool collides = CheckIfCurrRailCollides();
 				Vector3 railPst = currentRailCntr.transform.position;
-				// Board limits in world units; the far z edge follows the level length, five units
-				// past LevelGenerator.maxZ.
-				bool outOfBounds = railPst.x > 9f || railPst.x < -11f || railPst.z < -27f || railPst.z > LevelGenerator.maxZ + 5f;
+				bool outOfBounds = IsOutOfBounds(railPst);
 				float minRootDist = FindMinDistBetweenRoots();
 				
 				// A piece that sits cleanly is accepted as is only when one of its track ends lies
@@ -136,7 +134,7 @@ public class RailCreator : MonoBehaviour
 						foreach (Vector3 offset in snapOffsets) 
 						{
 							currentRailCntr.transform.position = startPst + offset;
-							if(!CheckIfCurrRailCollides() && FindMinDistBetweenRoots() < 0.5f)
+							if(!CheckIfCurrRailCollides() && FindMinDistBetweenRoots() < 0.5f && !IsOutOfBounds(startPst + offset))
 							{
 								snapOffset = offset;
 							}
@@ -209,6 +207,15 @@ public class RailCreator : MonoBehaviour
 			}
 		}
 		return false;
+	}
+	
+	/// <summary>
+	/// Board limits in world units; the far z edge follows the level length, five units past
+	/// LevelGenerator.maxZ.
+	/// </summary>
+	private bool IsOutOfBounds(Vector3 railPst)
+	{
+		return railPst.x > 9f || railPst.x < -11f || railPst.z < -27f || railPst.z > LevelGenerator.maxZ + 5f;
 	}
 	
 	private void SetNewRootEnd()

@@ -72,6 +72,12 @@ public class RailTests : GameTest
         Run(Pointer(-2.5f, -1.5f), "wait 0.1", "up");
         Assert.Null(Creator.currentRailCntr);
         Assert.Equal(new Vector3(-2, 0, -2), piece.transform.position);
+
+        // No snap carries a piece past the board's edge: beside a curve that ends at x = 10, a straight stays where it was dropped.
+        Lay(2, RailCreator.railType.railLeftRight2x3, 9.5f, 0.5f);
+        piece = Take(3, RailCreator.railType.railStraight1x2, 9.5f, 3.5f);
+        Run("up");
+        Assert.Equal(new Vector3(9, 0, 3), piece.transform.position);
     }
 
     [Fact]
