@@ -196,6 +196,8 @@ public class LevelCompletedWindowController : MonoBehaviour
     public void OnClickLevelSelect()
     {
 		Application.LoadLevel ("MainMenu");
+        // As with a retry, a level select from pause would otherwise leave the menu frozen.
+        Time.timeScale = 1f;
     }
 
     public void OnClickRetry()

@@ -55,5 +55,10 @@ public class TutorialTests : GameTest
         Assert.True(GameObject.Find("InGameMenu") && GameObject.Find("SpeedUp") && GameObject.Find("TutorialBasic"));
         Assert.Null(GameObject.Find("PauseMenu"));
         Assert.False(Get<UITexture>("AdvertContainer").enabled);
+
+        // Level select from the pause menu leaves the pause behind.
+        Run("click Pause", "click LevelSelect", "wait 0.1");
+        Assert.True(GameObject.Find("btn0"));
+        Assert.Equal(1, Time.timeScale);
     }
 }
