@@ -126,4 +126,22 @@ public class RailTests : GameTest
         Vector3 train = Get<TrainController>("Train").transform.position;
         Assert.True(train.z > 1 && train.x < -3.5f, train.ToString());
     }
+
+    [Fact]
+    public void ATrainEnteringAComboByItsStraightsFarEndTakesTheStraightWhicheverRouteIsSet()
+    {
+        // Laid facing the train, the branch is set; moved so that the straight's far end joins the start rail, it is entered there.
+        RailPartController piece = Take(1, RailCreator.railType.railComboLeftRight3x3_Inverted, 5.5f, -7.5f);
+        Run("up");
+        RailComboController combo = piece.GetComponent<RailComboController>();
+        Vector3 arrow = combo.arrowAlternative.transform.position;
+        Vector3 tap = arrow + (arrow - Camera.main.transform.position) / 47;
+        Run(Pointer(tap.x, tap.z), "down", "up");
+        Assert.Equal(Color.green, combo.arrowAlternative.color);
+        Run(Pointer(4.2f, -8.2f), "down", Pointer(-2.5f, 0.5f), "wait 0.1", "up");
+        Assert.Equal(new Vector3(-2, 0, 0), piece.transform.position);
+        Lay(2, RailCreator.railType.railStraight1x5, -2.5f, 1.5f);
+        Run("press SpeedUp", "wait 10");
+        Assert.True(Get<TrainController>("Train").transform.position.z > 5);
+    }
 }
