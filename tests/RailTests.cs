@@ -13,6 +13,13 @@ public class RailTests : GameTest
         return Creator.currentRailCntr;
     }
 
+    // Taps an arrow at the board point that the camera sees under it, as the README gives it.
+    void Tap(SpriteRenderer arrow)
+    {
+        Vector3 tap = arrow.transform.position + (arrow.transform.position - Camera.main.transform.position) / 47;
+        Run(Pointer(tap.x, tap.z), "down", "up");
+    }
+
     public RailTests()
     {
         StartLevel(1, 1);
@@ -100,10 +107,7 @@ public class RailTests : GameTest
         Run("up");
         RailComboController combo = piece.GetComponent<RailComboController>();
         Assert.True(combo.arrowAlternative.gameObject.activeSelf && combo.arrowAlternative.enabled);
-        // The board point that the camera sees under the arrow, as the README gives it.
-        Vector3 arrow = combo.arrowAlternative.transform.position;
-        Vector3 tap = arrow + (arrow - Camera.main.transform.position) / 47;
-        Run(Pointer(tap.x, tap.z), "down", "up");
+        Tap(combo.arrowAlternative);
         Assert.Equal(Color.grey, combo.arrow.color);
         Assert.Equal(Color.green, combo.arrowAlternative.color);
         Assert.Null(Creator.currentRailCntr);
@@ -134,9 +138,7 @@ public class RailTests : GameTest
         RailPartController piece = Take(1, RailCreator.railType.railComboLeftRight3x3_Inverted, 5.5f, -7.5f);
         Run("up");
         RailComboController combo = piece.GetComponent<RailComboController>();
-        Vector3 arrow = combo.arrowAlternative.transform.position;
-        Vector3 tap = arrow + (arrow - Camera.main.transform.position) / 47;
-        Run(Pointer(tap.x, tap.z), "down", "up");
+        Tap(combo.arrowAlternative);
         Assert.Equal(Color.green, combo.arrowAlternative.color);
         Run(Pointer(4.2f, -8.2f), "down", Pointer(-2.5f, 0.5f), "wait 0.1", "up");
         Assert.Equal(new Vector3(-2, 0, 0), piece.transform.position);
