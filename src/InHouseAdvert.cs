@@ -48,15 +48,15 @@ public class InHouseAdvert : MonoBehaviour
     /// </summary>
     void HandleOnAdReceived(object sender, EventAdArgs e)
     {
-        GameObject adventContainer = GameObject.FindGameObjectWithTag("AdvertContainer");
+        GameObject advertContainer = GameObject.FindGameObjectWithTag("AdvertContainer");
 
-        if (adventContainer == null)
+        if (advertContainer == null)
         {
             return;
         }
 
-        UITexture adTexture = adventContainer.GetComponent<UITexture>();
-        UIButton adButton = adventContainer.GetComponent<UIButton>();
+        UITexture adTexture = advertContainer.GetComponent<UITexture>();
+        UIButton adButton = advertContainer.GetComponent<UIButton>();
 
         if (adTexture == null || adButton == null)
         {
