@@ -7,7 +7,7 @@ public class RailGUISlotCover : MonoBehaviour
 	float coverStartTime;
 	float timeToCover;
 	RailCreateButton caller;
-	FireAndDynamiteButton caller2;
+	FireAndDynamiteButton fireDynamiteCaller;
 	
 	void Start () 
 	{
@@ -27,7 +27,7 @@ public class RailGUISlotCover : MonoBehaviour
 	public void Uncover(float time, FireAndDynamiteButton _caller)
 	{
 		Uncover(time);
-		caller2 = _caller;
+		fireDynamiteCaller = _caller;
 	}
 	
 	public void Uncover(float time)
@@ -61,7 +61,7 @@ public class RailGUISlotCover : MonoBehaviour
 				{
 					// Assumes the FireAndDynamiteButton overload was used when no RailCreateButton
 					// caller is set.
-					caller2.ResetAfterEnable();
+					fireDynamiteCaller.ResetAfterEnable();
 				}
 			}
 		}
