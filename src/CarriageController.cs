@@ -77,8 +77,7 @@ public class CarriageController : MonoBehaviour
                 
         transform.position += movementDirection.normalized * Time.deltaTime * train.movementSpeed;
 
-        Vector3 norMov = movementDirection;
-        float mov2 = Mathf.Atan2(norMov.x, norMov.z) * Mathf.Rad2Deg;
+        float mov2 = Mathf.Atan2(movementDirection.x, movementDirection.z) * Mathf.Rad2Deg;
 
         transform.eulerAngles = new Vector3(0,
                                     Mathf.LerpAngle(transform.eulerAngles.y, mov2, Time.deltaTime * train.rotationSpeed * 2),

@@ -17,9 +17,8 @@ public class RailCreateButton : MonoBehaviour {
 	/// pieces unlock first; a value of 0 throws.
 	/// </summary>
 	private static T GetRandomEnum<T>() {
-	    System.Array A = System.Enum.GetValues(typeof(T));
-	    T V = (T)A.GetValue(Random.Range(0,availableRails));
-	    return V;
+	    System.Array values = System.Enum.GetValues(typeof(T));
+	    return (T)values.GetValue(Random.Range(0,availableRails));
 	}
 
 	void Start()

@@ -109,9 +109,8 @@ public class TrainController : MonoBehaviour
         }
 
         //-------------------- Calculate rotation -----------------------
-        Vector3 dir = movementDirection;
         // Atan2(x, z) gives yaw with 0 along +Z, Unity's forward.
-        float newYAngle = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+        float newYAngle = Mathf.Atan2(movementDirection.x, movementDirection.z) * Mathf.Rad2Deg;
         // LerpAngle wraps through 360. At 60 fps with rotationSpeed 1, about 1.7% of the remaining
         // turn is made each frame.
         transform.eulerAngles = new Vector3(0, Mathf.LerpAngle(transform.eulerAngles.y, newYAngle, Time.deltaTime * rotationSpeed), 0);
